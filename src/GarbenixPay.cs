@@ -12,7 +12,7 @@ public class GarbenixPay : MonoBehaviour
     public Transform Game;
     AndroidJavaClass unityPlayer;
     AndroidJavaObject currentActivity;
-    string CodeUrl = "https://huodong.4399.com/hykb/admincdkey/codesapi.php";
+    public string CodeUrl = "https://huodong.4399.com/hykb/admincdkey/codesapi.php";
     string curGoodsName = string.Empty;
 
     void Start()
@@ -125,6 +125,7 @@ public class GarbenixPay : MonoBehaviour
 
     void BuDan()
     {
+        currentActivity.Call("BuDan");
     }
 
     //观看广告

@@ -10,10 +10,15 @@ public class UI_Pay : MonoBehaviour
 
     public void OpenWindow()
     {
+        LoadData();
+        CloseExchangeUI();
+        thisUI.gameObject.SetActive(true);
     }
 
     public void OpenWindow2()
     {
+        OpenWindow();
+        OpenExchangeUI();
     }
 
     public void CloseWindow()
@@ -105,6 +110,9 @@ public class UI_Pay : MonoBehaviour
     #region 兑换
     public void OpenExchangeUI()
     {
+        InitExchange();
+        UpdateExchange(0);
+        exchange.gameObject.SetActive(true);
     }
 
     public void CloseExchangeUI()
@@ -156,6 +164,12 @@ public class UI_Pay : MonoBehaviour
 
     public void Exchange()
     {
+        int gem = (int)exchange.Find("img_back/Slider").GetComponent<Slider>().value;
+        GameData.SetGem(-gem);
+        GameData.SetMoney((long)gem * GetPerMoney());
+        InitExchange();
+        UpdateExchange(0);
+        UpdateMoney();
     }
 
     int GetPerMoney()
