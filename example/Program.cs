@@ -37,9 +37,13 @@ public static class Program
         foreach (Type type in typeof(GameLogic).Assembly.GetTypes().Where(t => t == typeof(GameLogic) || t.Name.StartsWith("UI_")))
         {
             Component behaviour = game.AddComponent(type);
-            Transform window = ui.Find(type.Name);
-            window.gameObject.SetActive(false);
-            type.GetField("thisUI")?.SetValue(behaviour, window);
+            FieldInfo thisUI = type.GetField("thisUI");
+            if (thisUI != null)
+            {
+                Transform window = ui.Find(type.Name);
+                window.gameObject.SetActive(false);
+                thisUI.SetValue(behaviour, window);
+            }
             type.GetField("Game")?.SetValue(behaviour, game.transform);
         }
         for (int i = 0; i < GameConfig.Pay.Cost.Length; i++)

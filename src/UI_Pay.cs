@@ -167,8 +167,7 @@ public class UI_Pay : MonoBehaviour
         int gem = (int)exchange.Find("img_back/Slider").GetComponent<Slider>().value;
         GameData.SetGem(-gem);
         GameData.SetMoney((long)gem * GetPerMoney());
-        InitExchange();
-        UpdateExchange(0);
+        OpenExchangeUI();
         UpdateMoney();
     }
 
