@@ -9,22 +9,23 @@ public class GameTip
 
     public static void SystemMsg(string msg)
     {
-        Show("Canvas/tip/msg", msg);
+        Show("msg", msg);
     }
 
     public static void SystemTip(string msg)
     {
-        Show("Canvas/tip/tip", msg);
+        Show("tip", msg);
     }
 
     public static void SystemTip_Normal(string msg)
     {
-        Show("Canvas/tip/tip_normal", msg);
+        Show("tip_normal", msg);
     }
 
+    //提示被隐藏后也要找到，从父物体查找
     static void Show(string path, string msg)
     {
-        GameObject tip = GameObject.Find(path);
+        GameObject tip = GameObject.Find("Canvas/tip").transform.Find(path).gameObject;
         tip.GetComponent<Text>().text = msg;
         tip.SetActive(true);
     }
