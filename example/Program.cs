@@ -28,7 +28,7 @@ public static class Program
         Engine.Reset("loading", "start", "game");
         GameData.NewGame();
         new GameObject("Loading").AddComponent<Loading>();
-        GarbenixPay pay = new GameObject("Pay").AddComponent<GarbenixPay>();
+        AndroidPay pay = new GameObject("Pay").AddComponent<AndroidPay>();
         GameObject game = new GameObject("Game");
         Transform ui = GameObject.Find("Canvas/UI").transform;
         pay.Game = game.transform;

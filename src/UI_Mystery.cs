@@ -134,7 +134,7 @@ public class UI_Mystery : MonoBehaviour
 
         if (GameLogic.CheckCanChou_Ad(0))
         {
-            GameObject.Find("Pay").GetComponent<GarbenixPay>().ViewAd(Settings.Index_AdType_Chou);
+            GameObject.Find("Pay").GetComponent<AndroidPay>().ViewAd(Settings.Index_AdType_Chou);
         }
         else
         {
@@ -255,7 +255,7 @@ public class UI_Mystery : MonoBehaviour
 
         if (GameLogic.CheckCanChou_Ad(1))
         {
-            GameObject.Find("Pay").GetComponent<GarbenixPay>().ViewAd(Settings.Index_AdType_Chou2);
+            GameObject.Find("Pay").GetComponent<AndroidPay>().ViewAd(Settings.Index_AdType_Chou2);
         }
         else
         {

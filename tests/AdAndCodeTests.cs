@@ -92,7 +92,7 @@ public class AdAndCodeTests : GameTest
     public async Task HykbGiftCodesAreVerifiedByTheCodeServer()
     {
         int port = FreePort();
-        GameObject.Find("Pay").GetComponent<GarbenixPay>().CodeUrl = $"http://127.0.0.1:{port}/";
+        GameObject.Find("Pay").GetComponent<AndroidPay>().CodeUrl = $"http://127.0.0.1:{port}/";
         const string code = "Canvas/UI/UI_Focus/window/InputField/Text";
         Run("Pay GetCodeReward " + code);
         Assert.Equal("请先输入兑换码", Msg);

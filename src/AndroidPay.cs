@@ -7,7 +7,7 @@ using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-public class GarbenixPay : MonoBehaviour
+public class AndroidPay : MonoBehaviour
 {
     public Transform Game;
     AndroidJavaClass unityPlayer;
