@@ -68,9 +68,9 @@ public class UI_RechargeReward : MonoBehaviour
 
     public static int GetStudent_HYKB()
     {
-        int scene = 1;
-        int npc = NpcManager.CreateNpc(9, scene);
-        GameData.Npc.SkillLevel[0][npc] = scene;
+        int level = 1;
+        int npc = NpcManager.CreateNpc(9, level);
+        GameData.Npc.SkillLevel[0][npc] = level;
         Base.SetNpcRealAttribute(npc);
         GameData.Player.RechargeReward02 = "get";
         PlayerPrefs.SetString("Mark_RechargeReward02", "yes");
@@ -91,8 +91,8 @@ public class UI_RechargeReward : MonoBehaviour
                 GameTip.SystemMsg("条件未达成");
                 return;
             }
-            int scene = 0;
-            npc = NpcManager.CreateNpc(9, scene);
+            int level = 0;
+            npc = NpcManager.CreateNpc(9, level);
             GameData.Player.RechargeReward01 = "get";
             PlayerPrefs.SetString("Mark_RechargeReward01", "yes");
         }
@@ -112,9 +112,9 @@ public class UI_RechargeReward : MonoBehaviour
                 GameTip.SystemMsg("条件未达成");
                 return;
             }
-            int scene = 9;
-            npc = NpcManager.CreateNpc(9, scene);
-            GameData.Npc.SkillLevel[0][npc] = scene;
+            int level = 9;
+            npc = NpcManager.CreateNpc(9, level);
+            GameData.Npc.SkillLevel[0][npc] = level;
             Base.SetNpcRealAttribute(npc);
             PlayerPrefs.SetString("Mark_RechargeReward03", "yes");
             GameData.Player.RechargeReward03 = "get";

@@ -8,12 +8,12 @@ public class UI_Record : MonoBehaviour
 
     Transform record_list;
 
-    int index;
+    int recordType;
     List<string> recordlist = new List<string>();
     public void OpenWindow(int record_type)
     {
         recordlist = new List<string>();
-        index = record_type;
+        recordType = record_type;
         DealWithData();
         LoadData();
         thisUI.gameObject.SetActive(true);
@@ -29,7 +29,7 @@ public class UI_Record : MonoBehaviour
     {
         for(int i = GameData.Player.EventRecord.Count - 1; i >= 0; i--)
         {
-            if(GameData.Player.EventRecordType[i] == index)
+            if(GameData.Player.EventRecordType[i] == recordType)
             {
                 recordlist.Add(GameData.Player.EventRecord[i]);
             }
