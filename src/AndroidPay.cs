@@ -233,10 +233,7 @@ public class AndroidPay : MonoBehaviour
 
     public void ExchangeSuccess(string items)
     {
-        string temp = items.Replace("{", string.Empty);
-        string temp1 = temp.Replace("}", string.Empty);
-        
-        string[] sArray = Regex.Split(temp1, ",", RegexOptions.IgnoreCase);
+        string[] sArray = Regex.Split(items.Replace("{", string.Empty).Replace("}", string.Empty), ",", RegexOptions.IgnoreCase);
         foreach (string i in sArray)
         {
             string[] cellArray = Regex.Split(i, "=", RegexOptions.IgnoreCase);

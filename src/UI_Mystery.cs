@@ -164,14 +164,14 @@ public class UI_Mystery : MonoBehaviour
 
         float delay = 2f;
         Game.GetComponent<GameLogic>().ShowUICover(delay);
-        GameObject.Find("Canvas/UI/ui_ani/chou_ani").gameObject.SetActive(true);
+        GameObject.Find("Canvas/UI/ui_ani/chou_ani").SetActive(true);
 
         Invoke("ChouFinish", delay);
     }
 
     public void ChouFinish()
     {
-        GameObject.Find("Canvas/UI/ui_ani/chou_ani").gameObject.SetActive(false);
+        GameObject.Find("Canvas/UI/ui_ani/chou_ani").SetActive(false);
 
         GameData.Player.ChouLeftTime = GameDefine.ChouTime;
 
@@ -285,14 +285,14 @@ public class UI_Mystery : MonoBehaviour
 
         float delay = 2f;
         Game.GetComponent<GameLogic>().ShowUICover(delay);
-        GameObject.Find("Canvas/UI/ui_ani/chou_ani2").gameObject.SetActive(true);
+        GameObject.Find("Canvas/UI/ui_ani/chou_ani2").SetActive(true);
 
         Invoke("ChouFinish2", delay);
     }
 
     public void ChouFinish2()
     {
-        GameObject.Find("Canvas/UI/ui_ani/chou_ani2").gameObject.SetActive(false);
+        GameObject.Find("Canvas/UI/ui_ani/chou_ani2").SetActive(false);
 
         GameData.Player.ChouLeftTime = GameDefine.ChouTime;
 

@@ -68,8 +68,7 @@ public class UI_RandomShop : MonoBehaviour
     //折扣价格
     int GetDisCountPrice(int index)
     {
-        int DiscountPrice = (int)(GameConfig.RandomShop.Price[index]* GameDefine.RandomShop_DiscountScale);
-        return DiscountPrice;
+        return (int)(GameConfig.RandomShop.Price[index]* GameDefine.RandomShop_DiscountScale);
     }
 
     public void ViewItem(GameObject obj)

@@ -66,7 +66,6 @@ namespace UnityEngine
     {
         internal List<Component> components = new List<Component>();
         public Transform transform { get; }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get; private set; } = true;
         public bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
